@@ -1,0 +1,15 @@
+using UnityEngine;
+using DG.Tweening;
+
+public class StarShop : MonoBehaviour {
+	private void Start()
+	{
+		transform.localPosition = new Vector3(transform.position.x,2436, transform.position.z);
+	}
+
+	public void OnBackBtn()
+	{
+		transform.DOLocalMoveY(2436, 0.3f).SetUpdate(true);
+		Time.timeScale = 1;
+	}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+public class TimerCreater : MonoBehaviour {
+    public GameObject CloneTemp;
+    GameObject clone;
+    public static bool IsHaveUsed;
+    void Awake () {
+        if (!IsHaveUsed)
+        {
+            clone = Instantiate(CloneTemp,
+                transform.position, transform.rotation);
+            IsHaveUsed = true;
+            DontDestroyOnLoad(clone.transform.gameObject);
+        }
+    }
+}
