@@ -132,6 +132,7 @@ public class AutoMergePop : MonoBehaviour
 
     void AutoMergeFinish()
     {
+        remainTime = 0;
         cdGo.SetActive(false);
         StopCoroutine("AutoMerge");
     }

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class Brick_Challenge : MonoBehaviour
+{
+    public void AllDestroied()
+    {
+        Destroy(gameObject);
+    }
+}
