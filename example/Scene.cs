@@ -182,7 +182,7 @@ public static class Scene
         speed._adbtn = speed.adbtn.transform;
         speed._starbtn = speed.starbtn.transform;
         speed._back = Btn("back", sp, speed.OnBackBtn).transform;
-        foreach (var t in new[] { speed._image, speed._content, speed._adbtn, speed._starbtn, speed._back }) t.localScale = Vector3.zero;
+        foreach (var t in new[] { speed._image, speed._content, speed._timeBar, speed._adbtn, speed._starbtn, speed._back }) t.localScale = Vector3.zero;
         speed.speedUpAnima = Txt("SpeedUpAnima", canvas, "x2", false).gameObject;
         shootShop.speedUpPop = speed.gameObject;
 

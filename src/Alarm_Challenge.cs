@@ -27,8 +27,8 @@ public class Alarm_Challenge : MonoBehaviour {
             line.DOColor(lineColor, 0.5f);
             alarm.DOColor(alarmColor, 0.5f).OnComplete(() =>
             {
-                line.DOColor(hideAlarm, 0.5f);
-                alarm.DOColor(hideLine, 0.5f);
+                line.DOColor(hideLine, 0.5f);
+                alarm.DOColor(hideAlarm, 0.5f);
             });
             yield return new WaitForSeconds(1);
         }
@@ -46,7 +46,7 @@ public class Alarm_Challenge : MonoBehaviour {
     public void StopAlarm(){
         isAlarm = false;
         StopCoroutine("AlarmIe");
-        line.DOColor(hideAlarm, 0.2f);
-        alarm.DOColor(hideLine, 0.2f);
+        line.DOColor(hideLine, 0.2f);
+        alarm.DOColor(hideAlarm, 0.2f);
     }
 }

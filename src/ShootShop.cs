@@ -73,10 +73,10 @@ public class ShootShop : MonoBehaviour
         {
             yield break;
         }
-        int hasFreeBuy = PlayerPrefs.GetInt("FreeBuy", 0);                                      // 炮台免广告买炮台开关
-        int hasFreeBuyRandom = PlayerPrefs.GetInt("FreeBuyRandom", 0);                          // 炮台随机免广告买炮台开关
         while (true)
         {
+            int hasFreeBuy = PlayerPrefs.GetInt("FreeBuy", 0);                                      // 炮台免广告买炮台开关
+            int hasFreeBuyRandom = PlayerPrefs.GetInt("FreeBuyRandom", 0);                          // 炮台随机免广告买炮台开关
             if (hasFreeBuy == 1 || hasFreeBuyRandom == 1)
             {
                 tip_ad.SetActive(true);

@@ -359,7 +359,7 @@ public class ShopManager : MonoBehaviour
         int maxLv = PlayerPrefs.GetInt("maxFortLv", 1);
         for (int i = 0; i < goldFortBtn.Count; i++)
         {
-            if (Conversion.FloatCompare(num, fortCurPrice[i]))
+            if (Conversion.FloatCompare(num, fortCurPrice[goldFortBtn[i].parent.GetComponent<FortPurchase>().FortLevel - 1]))
             {
                 ShowBtn(goldFortBtn[i]);
             }

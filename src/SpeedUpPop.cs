@@ -154,6 +154,7 @@ public class SpeedUpPop : MonoBehaviour
         _adbtn.localScale = Vector3.zero;
         _content.localScale = Vector3.zero;
         _image.localScale = Vector3.zero;
+        _timeBar.localScale = Vector3.zero;
         _starbtn.localScale = Vector3.zero;
     }
 

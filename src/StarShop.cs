@@ -4,7 +4,7 @@ using DG.Tweening;
 public class StarShop : MonoBehaviour {
 	private void Start()
 	{
-		transform.localPosition = new Vector3(transform.position.x,2436, transform.position.z);
+		transform.localPosition = new Vector3(transform.localPosition.x,2436, transform.localPosition.z);
 	}
 
 	public void OnBackBtn()

@@ -130,7 +130,7 @@ public class StarShopBtn : MonoBehaviour {
     IEnumerator OnBackBtn()
     {
         yield return new WaitForSecondsRealtime(0.1f);
-        starShop.transform.DOLocalMoveY(Screen.height, 0.3f).SetUpdate(true);
+        starShop.transform.DOLocalMoveY(2436, 0.3f).SetUpdate(true);
         Time.timeScale = 1;
     }
 

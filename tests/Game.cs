@@ -30,8 +30,10 @@ public abstract class Game : IDisposable
     // prefs as key, value pairs (string value: SetString, else SetInt)
     protected static void Start(params object[] prefs) => Load(true, prefs);
     protected static void Restart() => Load(false, new object[0]);
+    // as Start, with `place` run on the woken scene before its first frame (Start)
+    protected static void StartPlaced(Action place, params object[] prefs) => Load(true, prefs, place);
 
-    static void Load(bool wipe, object[] kv)
+    static void Load(bool wipe, object[] kv, Action place = null)
     {
         if (Timer.Instance != null) UnityEngine.Object.Destroy(Timer.Instance.gameObject);
         Engine.Run(0.2f);
@@ -41,7 +43,8 @@ public abstract class Game : IDisposable
             if (kv[i + 1] is string s) PlayerPrefs.SetString((string)kv[i], s);
             else PlayerPrefs.SetInt((string)kv[i], (int)kv[i + 1]);
         Time.timeScale = 1;
-        Scene.Load();
+        if (place == null) Scene.Load();
+        else { Engine.LoadScene(Scene.Build); place(); Engine.Frame(); }
     }
 
     protected static void Run(params string[] lines)

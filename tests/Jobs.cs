@@ -105,11 +105,13 @@ public class Jobs : Game
     [Fact] // 4
     public void FreeBuyOfferAfter30sShowsAdEntryAndTip()
     {
-        Start("maxFortLv", 8, "FreeBuyRandomIndex", 5);
+        Start("maxFortLv", 8, "FreeBuyRandomIndex", 5, "Gold", "10000");
         Run("click Canvas/Menu/shop");
         Assert.Equal("b b b b", Entries(4));
         Run("wait 31");
         Assert.Equal("b b A b", Entries(4));
+        global::Gold.Instance.UseGold(100);
+        Assert.False(Can("Canvas/Shop/Content/Entry(Clone)#4/button")); // level 4 costs 14.4K, not level 3's 4.65K
         Assert.True(On("Canvas/ShootShop/tip_ad"));
         Run("click Canvas/Shop/Content/Entry(Clone)#3/AdBtn", "wait 0.3");
         Assert.Equal("Fort3", Slot(0));
@@ -172,20 +174,23 @@ public class Jobs : Game
     [Fact] // 8
     public void StarShopAttemptStaysUnpaidStoreCompletionCreditsStars()
     {
-        Start("NoAds", 1);
+        StartPlaced(() => Go("Canvas").transform.position = new Vector3(540, 1218, 0), "NoAds", 1); // a screen-space canvas
         Run("click Canvas/Top/StarShopBtn", "wait 0.5");
         Assert.Equal(0, Go("Canvas/StarShop").transform.localPosition.y);
+        Assert.Equal(0, Go("Canvas/StarShop").transform.localPosition.x);
         Assert.False(On("Canvas/StarShop/remove_ad"));
         Assert.True(On("Canvas/StarShop/bundle_8.99"));
         Run("click Canvas/StarShop/star_4.99", "wait 0.5");
         Assert.Equal(0, Int("star"));
+        Screen.height = 1920; // a device below the canvas reference height
         Go("Canvas/StarShop/star_4.99").GetComponent<IAPButton>().onPurchaseComplete.Invoke(new Product("star_4.99"));
         Run("wait 0.5");
+        Screen.height = 2436;
         Assert.Equal("180", Text("Canvas/Top/Star"));
         Logged("Log event get_coins&get_from|Recharge&coin_amount|180");
-        Assert.Equal(Screen.height, Go("Canvas/StarShop").transform.localPosition.y);
+        Assert.Equal(2436, Go("Canvas/StarShop").transform.localPosition.y);
         Run("click Canvas/Top/StarShopBtn", "wait 0.5", "click Canvas/StarShop/back", "wait 0.5");
-        Assert.Equal(Screen.height, Go("Canvas/StarShop").transform.localPosition.y);
+        Assert.Equal(2436, Go("Canvas/StarShop").transform.localPosition.y);
         Assert.Equal(1, Time.timeScale);
     }
 
