@@ -27,14 +27,14 @@ public class AutoMergePop : MonoBehaviour
     private void Start()
     {
         var offTime = OfflineReward.Instance.OfflineTime_Seconds();
-        var remianTemp = PlayerPrefs.GetInt("AutoMergeTime", 0);
-        if (remianTemp != 0)
+        var remainTemp = PlayerPrefs.GetInt("AutoMergeTime", 0);
+        if (remainTemp != 0)
         {
-            if (remianTemp > offTime)
+            if (remainTemp > offTime)
             {
-                remianTemp -= offTime;
+                remainTemp -= offTime;
                 remainTime = 0;
-                StartAutoMerge(remianTemp);
+                StartAutoMerge(remainTemp);
             }
             else
             {
