@@ -100,15 +100,15 @@ public class ShopManager : MonoBehaviour
         int maxLv = PlayerPrefs.GetInt("maxFortLv", 1);                                         // 曾经达到最大的炮台等级
         int hasFreeBuy = PlayerPrefs.GetInt("FreeBuy", 0);                                      // 炮台免广告买炮台开关
         int hasFreeBuyRandom = PlayerPrefs.GetInt("FreeBuyRandom", 0);                          // 炮台随机免广告买炮台开关
-        int rarnomLv;                                                                           // 随机免广告炮台等级              
+        int randomLv;                                                                           // 随机免广告炮台等级              
         int tempRandomLv = PlayerPrefs.GetInt("FreeBuyRandomIndex", 0);                         // 临时保存随机的炮台等级
         if (tempRandomLv == 0)
         {
-            rarnomLv = UnityEngine.Random.Range(4, 7);      // 随机4到6level
+            randomLv = UnityEngine.Random.Range(4, 7);      // 随机4到6level
         }
         else
         {
-            rarnomLv = tempRandomLv;
+            randomLv = tempRandomLv;
         }
         if (maxLv >= 6) // 开启锁炮台
         {
@@ -128,10 +128,10 @@ public class ShopManager : MonoBehaviour
                     {
                         AddFort(4, i);
                     }
-                    else if (i + 1 == maxLv - rarnomLv && hasFreeBuyRandom == 1 && hasFreeBuy != 1)
+                    else if (i + 1 == maxLv - randomLv && hasFreeBuyRandom == 1 && hasFreeBuy != 1)
                     {
                         AddFort(4, i);
-                        PlayerPrefs.SetInt("FreeBuyRandomIndex", rarnomLv);
+                        PlayerPrefs.SetInt("FreeBuyRandomIndex", randomLv);
                     }
                     else
                     {
