@@ -382,7 +382,7 @@ public class ShootShop : MonoBehaviour
                 {
                     if (hasFreeBuy == 1 || hasFreeBuyRandom != 1 || i + 4 != randomIndex || TTADManager.Instance.couldShow == false)
                     {
-                        price = ShopManager.Instance.initFortPrice(index, (int)(Mathf.Pow(2, i)));
+                        price = ShopManager.Instance.GetFortPrice(index, (int)(Mathf.Pow(2, i)));
 
                         if (tempIndex == 0 || Conversion.FloatCompare(tempPrice, price))
                         {

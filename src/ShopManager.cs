@@ -257,7 +257,7 @@ public class ShopManager : MonoBehaviour
     }
 
     //根据购买个数返回某个炮台购买某个个数的价格
-    public float initFortPrice(int index, int time)
+    public float GetFortPrice(int index, int time)
     {
         int buyTime = PlayerPrefs.GetInt("buyTimes" + index, 0);
         int downLv = PlayerPrefs.GetInt("downLevel", 1);
