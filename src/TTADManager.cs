@@ -91,7 +91,7 @@ public class TTADManager : MonoBehaviour
             Debug.Log("rewardVideoAd close");
             // Closing runs the reward handlers, then readiness is checked again for the next ad.
             instance.ExRewardFinish();
-            couldShow = YomobGame.IsReady("video");
+            couldShow = YomobGame.IsReady(YomobGame.VIDEO);
         };
     }
 
