@@ -140,7 +140,7 @@ public class ShopManager : MonoBehaviour
                 }
                 else
                 {
-                    Transform fortCopy = (Instantiate(fort, fortParent) as GameObject).transform;
+                    Transform fortCopy = Instantiate(fort, fortParent).transform;
                     SetDefault(fortCopy);
                 }
             }
@@ -159,7 +159,7 @@ public class ShopManager : MonoBehaviour
                 }
                 else
                 {
-                    Transform fortCopy = (Instantiate(fort, fortParent) as GameObject).transform;
+                    Transform fortCopy = Instantiate(fort, fortParent).transform;
                     SetDefault(fortCopy);
                 }
             }
@@ -171,7 +171,7 @@ public class ShopManager : MonoBehaviour
         float gold = float.Parse(PlayerPrefs.GetString("Gold", "1000"));
 
         int star = PlayerPrefs.GetInt("star", 0);
-        Transform fortCopy = (Instantiate(fort, fortParent) as GameObject).transform;
+        Transform fortCopy = Instantiate(fort, fortParent).transform;
         fortCopy.GetComponent<FortPurchase>().FortLevel = index + 1;
         fortCopy.Find("sprite").GetComponent<Image>().sprite = fortSprite[index];
         fortCopy.Find("name").GetComponent<Text>().text = fortName[index];
