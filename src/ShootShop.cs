@@ -333,8 +333,6 @@ public class ShootShop : MonoBehaviour
         int maxLv = PlayerPrefs.GetInt("maxFortLv", 1);
         int tempIndex = 0;
         float tempPrice = 0;
-        int downLv = PlayerPrefs.GetInt("downLevel", 1);
-        int fixFortNum = downLv - 1;
         int hasFreeBuy = PlayerPrefs.GetInt("FreeBuy", 0);                                      // 炮台免广告买炮台开关
         int hasFreeBuyRandom = PlayerPrefs.GetInt("FreeBuyRandom", 0);                          // 炮台随机免广告买炮台开关
         int randomIndex;                                                                        // 取随机炮台数
@@ -354,8 +352,6 @@ public class ShootShop : MonoBehaviour
             int index = maxLv - 5 - i;
             if (index >= 0)
             {
-                int buyTime = PlayerPrefs.GetInt("buyTimes" + index, 0);
-
                 float price = 0f;
 
                 if (i == 0)

@@ -15,7 +15,6 @@ public class TTManager : MonoBehaviour
         TTT.TTInit(appid, channel, appname);
         TTT.startFetchADTestConf();
 
-        int maxLv = PlayerPrefs.GetInt("maxFortLv", 1);
         PlayerPrefs.SetInt("SpeedGuide", 1);
         PlayerPrefs.SetInt("ChallengeGuide", 1);
         PlayerPrefs.SetInt("ChallengeTwoGuide", 1);
