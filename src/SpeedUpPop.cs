@@ -124,7 +124,7 @@ public class SpeedUpPop : MonoBehaviour
 
                 ShootShop.Instance.StartSpeedUp();
                 StartCountDown();
-                timeBarFill.DOScale(new Vector3(Timer.Instance.moneyTimeInt / 3600f, 1, 1), .5f).SetUpdate(true).OnComplete(()=> { });
+                timeBarFill.DOScale(new Vector3(Timer.Instance.moneyTimeInt / 3600f, 1, 1), .5f).SetUpdate(true);
             }
             else
             {

@@ -56,9 +56,7 @@ public class SuggestPop : MonoBehaviour
         this.nextPower.text = Conversion.StringUnit(nextPower);
         // From() grows from 0 to the current scale. It uses unscaled time because timeScale is 0
         // here.
-        GO.transform.DOScale(0, .3f).From().SetEase(Ease.OutBack).SetUpdate(true).OnComplete(() =>
-        {
-        });
+        GO.transform.DOScale(0, .3f).From().SetEase(Ease.OutBack).SetUpdate(true);
 
         // Green when current power reaches the next requirement, red when it falls short.
         if (curPower >= nextPower)
