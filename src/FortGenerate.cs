@@ -13,7 +13,7 @@ public class FortGenerate : MonoBehaviour
     // into the first empty slot
     public void GenerateFort(GameObject fort)
     {
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < Plantform.Instance.plantforms_go.Length; i++)
         {
             if (Plantform.Instance.plantforms_go[i] == null)
             {

@@ -21,12 +21,12 @@ public class Plantform : MonoBehaviour
 
     void Start()
     {
-        int[] saved = new int[10];
-        for (int i = 0; i < 10; i++)
+        int[] saved = new int[plantforms_go.Length];
+        for (int i = 0; i < plantforms_go.Length; i++)
         {
             saved[i] = PlayerPrefs.GetInt("fort" + i, 0);
         }
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < plantforms_go.Length; i++)
         {
             if (saved[i] > 0)
             {
@@ -50,7 +50,7 @@ public class Plantform : MonoBehaviour
     // each slot's fort level, 0 = empty
     public void SaveFort()
     {
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < plantforms_go.Length; i++)
         {
             PlayerPrefs.SetInt("fort" + i, plantforms_go[i] == null ? 0 : plantforms_go[i].Find("RealTank").GetComponent<ShootBall>().fortLv);
         }
